@@ -1,0 +1,7 @@
+namespace Caldatra.VroidSdk.Networking
+{
+    public interface IHttpUrl
+    {
+        string FullPathUrl { get; }
+    }
+}

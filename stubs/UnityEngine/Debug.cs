@@ -1,0 +1,28 @@
+// Stand-in for the game engine's Debug: the engine console is this program's console.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message)
+        {
+            Console.Out.WriteLine(message);
+        }
+
+        public static void LogWarning(object message)
+        {
+            Console.Out.WriteLine("Warning: " + message);
+        }
+
+        public static void LogError(object message)
+        {
+            Console.Out.WriteLine("Error: " + message);
+        }
+
+        public static void LogException(Exception exception)
+        {
+            Console.Out.WriteLine("Exception: " + exception);
+        }
+    }
+}
