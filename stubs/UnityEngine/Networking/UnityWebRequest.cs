@@ -123,13 +123,18 @@ namespace UnityEngine.Networking
         }
 
         /// <summary>
-        /// Replaces a header of that name. Content headers such as Content-Type go on the body.
+        /// Replaces a header of that name. Content headers such as Content-Type go on the body, and
+        /// are dropped when there is none.
         /// </summary>
         public void SetRequestHeader(string name, string value)
         {
             HttpHeaders headers = _request.Headers;
-            if (_request.Content != null && name.StartsWith("Content-", StringComparison.OrdinalIgnoreCase))
+            if (name.StartsWith("Content-", StringComparison.OrdinalIgnoreCase))
             {
+                if (_request.Content == null)
+                {
+                    return;
+                }
                 headers = _request.Content.Headers;
             }
             headers.Remove(name);
