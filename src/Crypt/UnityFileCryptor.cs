@@ -5,8 +5,7 @@ namespace Caldatra.VroidSdk.Unity.Crypt
 {
     public sealed class UnityFileCryptor : FileCryptor
     {
-        public UnityFileCryptor(string appPassword) : base(new PasswordGenerator(appPassword, s_deviceUniqueIdentifier)
-        )
+        public UnityFileCryptor(string appPassword) : base(new PasswordGenerator(appPassword, s_deviceUniqueIdentifier))
         {
         }
 
