@@ -2,6 +2,7 @@ using Caldatra.VroidSdk.Networking;
 using Caldatra.VroidSdk.Networking.Connections;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -134,7 +135,7 @@ namespace Caldatra.VroidSdk.Unity.Networking.Drivers
         public void PutAsync(Action<IHttpResponse> onSuccess, Action<HttpRequestFailedException> onError)
         {
             byte[] bodyData = null;
-            var formHeaders = default(System.Collections.Generic.Dictionary<string, string>);
+            Dictionary<string, string> formHeaders = null;
             // The form body and the form's own headers, such as Content-Type, are taken here. With
             // no Param the body stays null.
             if (Param != null)
@@ -166,7 +167,7 @@ namespace Caldatra.VroidSdk.Unity.Networking.Drivers
             // The form is built on the calling thread. Only creating and sending the request
             // happens inside the posted callback.
             byte[] bodyData = null;
-            var formHeaders = default(System.Collections.Generic.Dictionary<string, string>);
+            Dictionary<string, string> formHeaders = null;
             if (Param != null)
             {
                 var form = GetWWWForm();
@@ -270,7 +271,7 @@ namespace Caldatra.VroidSdk.Unity.Networking.Drivers
             {
                 // Example: 512 bytes received against a Content-Length of 2048 gives 0.25.
                 // Anything at or above 1 is clamped to 1.0.
-                var percent = (webRequest.downloadedBytes) / float.Parse(headers["Content-Length"]); 
+                var percent = webRequest.downloadedBytes / float.Parse(headers["Content-Length"]); 
                 if (percent < 1.0f)
                 {
                     return percent;
